@@ -10,7 +10,7 @@ public class SkinManager : MonoBehaviour
     public RectTransform rectTransform;
     public GameObject skinPanelParent;
     public SkinData[] skinDatas;
-    public UI.Extensions.HorizontalScrollSnap scrollData;
+    public UnityEngine.UI.Extensions.HorizontalScrollSnap scrollData;
     public GameObject selectButton;
     public GameObject rulletButton;
     public PanelInfo slotMachinePanel;
