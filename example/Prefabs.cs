@@ -5,7 +5,7 @@ using UnityEngine.Audio;
 using UnityEngine.UI;
 using static Build;
 
-static class Prefabs
+public static class Prefabs
 {
     /// <summary>
     /// Skins by rank, in SkinManager's order: English and Korean names.
