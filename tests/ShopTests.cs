@@ -1,0 +1,149 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.Advertisements;
+using UnityEngine.Purchasing;
+using Xunit;
+
+public class ShopTests
+{
+    static readonly string[] Badges = { "AdsMoneyDone", "NoAdsDone", "DoubleMoneyDone" };
+
+    static void Shop()
+    {
+        Host.Menu();
+        Host.Run("click Shop", "wait 1.5");
+        Assert.Equal(3, Host.Scene);
+    }
+
+    [Fact]
+    public void TheShopListsTheProductsAnswersAPressUnpaidAndCreditsAPurchaseATestCompletes()
+    {
+        Shop();
+        var store = (IStoreController)typeof(Purchaser).GetField("storeController", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+        Assert.Equal("money_660 money_1380 money_3000 money_7000 money_15000 no_ads ads_money double_money", string.Join(" ", store.products.all.Select(p => p.definition.id)));
+        Assert.All(store.products.all, p => Assert.Equal(p.definition.id.StartsWith("money") ? ProductType.Consumable : ProductType.NonConsumable, p.definition.type));
+        Host.Run("click money_660");
+        Assert.Equal(0, PlayerPrefs.GetInt("Money"));
+        UnityPurchasing.CompletePurchaseForTest("money_660");
+        Assert.Contains("Money: 600", Host.Run("show"));
+    }
+
+    [Theory]
+    [InlineData("money_660", 600, "")]
+    [InlineData("money_1380", 2160, "")]
+    [InlineData("money_3000", 7800, "")]
+    [InlineData("money_7000", 16800, "")]
+    [InlineData("money_15000", 27000, "")]
+    [InlineData("no_ads", 0, "Noads NoAdsDone")]
+    [InlineData("ads_money", 3600, "Noads Noads+money AdsMoneyDone NoAdsDone")]
+    [InlineData("double_money", 0, "double_money DoubleMoneyDone")]
+    public void EachProductCreditsItsRewardSavedWithTheShopRefreshed(string id, int money, string granted)
+    {
+        Shop();
+        UnityPurchasing.CompletePurchaseForTest(id);
+        Assert.Contains("Money: " + money.ToString("###,##0") + "\n", Host.Run("show"));
+        Assert.All(Badges, b => Assert.Equal(granted.Contains(b), Host.Object(b).activeSelf));
+        PlayerPrefs.FilePath = PlayerPrefs.FilePath; // read back what was saved
+        Assert.Equal(money, PlayerPrefs.GetInt("Money"));
+        Assert.All(new[] { "Noads", "Noads+money", "double_money" }, k => Assert.Equal(granted.Split(' ').Contains(k) ? 1 : 0, PlayerPrefs.GetInt(k)));
+    }
+
+    [Fact]
+    public void PressesForgedAndForeignReceiptsCreditNothing()
+    {
+        Shop();
+        foreach (string id in "money_660 money_1380 money_3000 money_7000 money_15000 no_ads ads_money double_money".Split(' '))
+        {
+            Host.Run("click " + id);
+        }
+        UnityPurchasing.CompletePurchaseForTest("ads_money", key: new byte[32]);
+        UnityPurchasing.CompletePurchaseForTest("ads_money", "com.other.game");
+        Assert.Contains("Money: 0\n", Host.Run("show"));
+        Assert.All(Badges, b => Assert.False(Host.Object(b).activeSelf));
+        Assert.Equal(0, PlayerPrefs.GetInt("Money") + PlayerPrefs.GetInt("Noads") + PlayerPrefs.GetInt("Noads+money") + PlayerPrefs.GetInt("double_money"));
+    }
+
+    [Fact]
+    public void RestoreAsksTheStoreOnlyOnApplePlatforms()
+    {
+        Shop();
+        TextWriter error = Console.Error;
+        StringWriter log = new StringWriter();
+        Console.SetError(log);
+        try
+        {
+            Host.Run("click Restore");
+            Assert.DoesNotContain("RestorePurchases", log.ToString());
+            foreach (RuntimePlatform apple in new[] { RuntimePlatform.IPhonePlayer, RuntimePlatform.OSXPlayer })
+            {
+                log.GetStringBuilder().Clear();
+                Application.platform = apple;
+                Host.Run("click Restore");
+                Assert.Contains("RestorePurchases continuing: True", log.ToString());
+            }
+        }
+        finally
+        {
+            Application.platform = RuntimePlatform.LinuxPlayer;
+            Console.SetError(error);
+        }
+    }
+
+    static UnityAdsHelper Game()
+    {
+        Host.Menu();
+        Host.Run("click Play", "wait 1.5");
+        Advertisement.shown.Clear();
+        return Host.Find<UnityAdsHelper>("UnityAdsHelper");
+    }
+
+    [Theory]
+    [InlineData("Home", 0)]
+    [InlineData("Retry", 1)]
+    public void LeavingTheDiePanelPlaysTheInterstitialOnceTheCountIsPastAnyDraw(string button, int scene)
+    {
+        UnityAdsHelper ads = Game();
+        Host.Run("wait 6");
+        Assert.True(Host.Object("DiePanel").activeSelf);
+        for (int i = 0; i < 10; i++)
+        {
+            ads.AdsCountUp();
+        }
+        Host.Run("click " + button, "wait 1.5");
+        Assert.Equal(new[] { "video" }, Advertisement.shown);
+        Assert.Equal(scene, Host.Scene);
+    }
+
+    [Fact]
+    public void TheAdWaitsForTheCountToPassADrawOf4To9ThenCountsAgainAndNeverPlaysWithNoads()
+    {
+        UnityAdsHelper ads = Game();
+        UnityEngine.Random.InitState(3);
+        int draw = UnityEngine.Random.Range(4, 10);
+        for (int i = 0; i < draw; i++)
+        {
+            ads.AdsCountUp();
+        }
+        UnityEngine.Random.InitState(3);
+        ads.ShowDefaultAd();
+        Assert.Empty(Advertisement.shown);
+        UnityEngine.Random.InitState(3);
+        ads.ShowDefaultAd();
+        Assert.Single(Advertisement.shown);
+        for (int i = 0; i < 5; i++)
+        {
+            ads.ShowDefaultAd(); // counts 0 to 4 pass no draw
+        }
+        Assert.Single(Advertisement.shown);
+        PlayerPrefs.SetInt("Noads", 1);
+        for (int i = 0; i < 10; i++)
+        {
+            ads.AdsCountUp();
+        }
+        ads.ShowDefaultAd();
+        Assert.Single(Advertisement.shown);
+    }
+}
