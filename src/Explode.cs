@@ -13,11 +13,9 @@ public class Explode : MonoBehaviour
         Collider2D[] cols = Physics2D.OverlapCircleAll(transform.position, 3.0f);
         foreach (Collider2D col in cols)
         {
-            // Tests the entering collider, not col, so the push is applied once per collider found
-            // in the 3-unit circle.
-            if (collision.CompareTag("Player"))
+            if (col.CompareTag("Player"))
             {
-                AddExplosionForce(collision.GetComponent<Rigidbody2D>(), 10, transform.position, 4);
+                AddExplosionForce(col.GetComponent<Rigidbody2D>(), 10, transform.position, 4);
             }
         }
     }
