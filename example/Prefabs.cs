@@ -26,6 +26,7 @@ public static class Prefabs
     public static GameObject AudioController;
     public static GameObject Explosion;
     public static GameObject StageGenerator;
+    public static GameObject Rock;
     public static AudioMixer Mixer;
 
     public static void Make()
@@ -65,6 +66,14 @@ public static class Prefabs
             return text.gameObject;
         });
         Explosion = Engine.Prefab(() => Obj("Explosion"));
+        Rock = Engine.Prefab(() =>
+        {
+            GameObject rock = Obj("Rock");
+            rock.tag = "Terrian";
+            rock.AddComponent<Rigidbody2D>();
+            rock.AddComponent<CircleCollider2D>();
+            return rock;
+        });
         StageGenerator = Engine.Prefab(() =>
         {
             StageGenerator generator = Add<StageGenerator>("StageGenerator");
@@ -108,7 +117,7 @@ public static class Prefabs
 
     /// <summary>
     /// A section StageLength wide: its points, an EnterZone at the entrance (none on the start
-    /// section, where the ball appears), a coin, terrain and a thorn floor below.
+    /// section, where the ball appears), a coin, terrain, a thorn floor below and its hazard.
     /// </summary>
     static GameObject Stage(string name, int number)
     {
@@ -135,6 +144,145 @@ public static class Prefabs
         GameObject thorns = Obj("Thorns", root.transform, StageLength / 2, -8);
         thorns.tag = "Thorn";
         Box(thorns, StageLength, 1);
+        if (number > 0)
+        {
+            Hazard(root.transform, number);
+        }
         return root;
+    }
+
+    static GameObject Tagged(GameObject go, string tag)
+    {
+        go.tag = tag;
+        return go;
+    }
+
+    /// <summary>
+    /// Section n (1 to 30) has hazard (n - 1) % 12; sections 13 to 24 take the other options.
+    /// </summary>
+    static void Hazard(Transform stage, int number)
+    {
+        bool other = (number - 1) / 12 == 1;
+        GameObject go = Obj("Hazard", stage, 7, 0);
+        switch ((number - 1) % 12)
+        {
+            case 0:
+                BigBall ball = go.AddComponent<BigBall>();
+                go.AddComponent<Rigidbody2D>().gravityScale = 0;
+                go.AddComponent<CircleCollider2D>();
+                BigBallTrigger trigger = Add<BigBallTrigger>("BigBallTrigger", stage, 3, 0);
+                Box(trigger.gameObject, 1, 40, true);
+                trigger.bigBall = ball;
+                trigger.power = 300;
+                Box(Tagged(Obj("Stopper", stage, 9, 0), "Trigger"), 0.5f, 4);
+                break;
+            case 1:
+                BoostBrick boost = go.AddComponent<BoostBrick>();
+                Box(go, 1, 1);
+                boost.plusBooster = !other;
+                boost.fixedBooster = other;
+                boost.setAngle = other;
+                boost.angle = -45;
+                boost.plusPower = 5;
+                boost.maxPower = 20;
+                break;
+            case 2:
+                Box(go, 1, 1);
+                go.AddComponent<CountUpBlock>().regenTime = 2;
+                break;
+            case 3:
+                CrystalSpawner crystals = go.AddComponent<CrystalSpawner>();
+                crystals.crystals = new GameObject[5];
+                for (int i = 0; i < 5; i++)
+                {
+                    GameObject crystal = Tagged(Obj("Crystal", go.transform, i - 2, 2), "Item");
+                    crystal.AddComponent<CircleCollider2D>().isTrigger = true;
+                    crystal.AddComponent<ConsumeItem>();
+                    crystals.crystals[i] = Hide(crystal);
+                }
+                break;
+            case 4:
+                go.AddComponent<CircleCollider2D>().isTrigger = true;
+                go.AddComponent<Explode>().power = 10;
+                break;
+            case 5:
+                Box(Tagged(go, "Terrian"), 1, 1);
+                HitAnimation hit = go.AddComponent<HitAnimation>();
+                hit.animator = go.AddComponent<Animator>();
+                hit.delete = !other;
+                hit.delTime = 1;
+                hit.delObject = go;
+                break;
+            case 6:
+                KnifeController knives = go.AddComponent<KnifeController>();
+                for (int i = 0; i < 3; i++)
+                {
+                    GameObject knife = Tagged(Obj("Knife", go.transform, i - 1, 3), "Thorn");
+                    knife.AddComponent<Animator>();
+                    Box(knife, 0.3f, 1);
+                }
+                knives.delay = 0.2f;
+                knives.repeat = other;
+                knives.repeatCount = 2;
+                knives.repeatDelay = 0.5f;
+                knives.repeatEndDelay = 1;
+                knives.reverse = other;
+                break;
+            case 7:
+                Box(Tagged(go, "Terrian"), 1, 1);
+                go.AddComponent<Rigidbody2D>().gravityScale = 0;
+                go.GetComponent<Rigidbody2D>().velocity = new Vector2(0, 1);
+                MoveTerrian move = go.AddComponent<MoveTerrian>();
+                move.speed = 2;
+                move.haveAngle = !other;
+                move.angle = 90;
+                move.rotation = other;
+                move.rotate_speed = 5;
+                move.deleteTime = 5;
+                break;
+            case 8:
+                PipeController pipes = go.AddComponent<PipeController>();
+                for (int i = 0; i < 3; i++)
+                {
+                    GameObject pipe = Tagged(Obj("Pipe", go.transform, i - 1, 0), "Thorn");
+                    pipe.AddComponent<Animator>();
+                    TriggerTimeController timer = pipe.AddComponent<TriggerTimeController>();
+                    timer.col = Box(pipe, 0.5f, 2);
+                    timer.col.enabled = false;
+                    timer.waitTime = 0.2f;
+                    timer.during = 0.5f;
+                }
+                pipes.delay = 1;
+                pipes.minusDelay = 0.2f;
+                pipes.repeatEndDelay = 3;
+                pipes.reverse = other;
+                break;
+            case 9:
+                go.transform.localPosition = new Vector3(7, 3, 0);
+                TerrianSpawner spawner = go.AddComponent<TerrianSpawner>();
+                spawner.terrian = Rock;
+                spawner.spawnDelay = 2;
+                break;
+            case 10:
+                TerrianRandomSpawner random = go.AddComponent<TerrianRandomSpawner>();
+                random.positions = new Transform[5];
+                for (int i = 0; i < 5; i++)
+                {
+                    random.positions[i] = Obj("Point", go.transform, i - 2, 3).transform;
+                }
+                random.terrian = Rock;
+                random.Max_spawning = 2;
+                random.spawnDelay = 2;
+                break;
+            case 11:
+                Box(Tagged(go, "Terrian"), 2, 0.5f);
+                TerrianTriggerRotate rotate = go.AddComponent<TerrianTriggerRotate>();
+                rotate.rotation = 90;
+                TerrianTrigger turn = Add<TerrianTrigger>("RotateTrigger", stage, 3, 0);
+                Box(turn.gameObject, 1, 40, true);
+                turn.ttr = rotate;
+                turn.delay = 0.5f;
+                break;
+        }
     }
 }

@@ -34,6 +34,36 @@ static class Host
         Run("wait 0.1");
     }
 
+    /// <summary>
+    /// A run just started from the main menu, the ball held still at the origin.
+    /// </summary>
+    public static void Play(params (string key, int value)[] prefs)
+    {
+        Menu();
+        foreach ((string key, int value) in prefs)
+        {
+            PlayerPrefs.SetInt(key, value);
+        }
+        Run("click Play", "wait 0.6");
+        Hold(Vector2.zero);
+        Run("wait 0.02");
+    }
+
+    /// <summary>
+    /// Puts the ball there at rest, out of gravity's reach.
+    /// </summary>
+    public static void Hold(Vector2 at)
+    {
+        Player.instance.transform.position = at;
+        Player.instance.rgbd2D.velocity = Vector2.zero;
+        Player.instance.rgbd2D.gravityScale = 0;
+    }
+
+    public static void Near(Vector2 expected, Vector2 actual)
+    {
+        Assert.True((expected - actual).magnitude < 1e-3f, expected + " != " + actual);
+    }
+
     public static string Run(params string[] commands) => string.Concat(commands.Select(Program.Command));
 
     public static int Scene => SceneManager.GetActiveScene().buildIndex;

@@ -8,34 +8,12 @@ public class RunTests
     static Player Ball => Player.instance;
     static PlayManager Play => PlayManager.instance;
 
-    /// <summary>
-    /// A run just started from the main menu, the ball held still at the origin.
-    /// </summary>
-    static void Run(params (string key, int value)[] prefs)
-    {
-        Host.Menu();
-        foreach ((string key, int value) in prefs)
-        {
-            PlayerPrefs.SetInt(key, value);
-        }
-        Host.Run("click Play", "wait 0.6");
-        Hold(Vector2.zero);
-        Host.Run("wait 0.02");
-    }
-
-    static void Hold(Vector2 at)
-    {
-        Ball.transform.position = at;
-        Ball.rgbd2D.velocity = Vector2.zero;
-        Ball.rgbd2D.gravityScale = 0;
-    }
-
     static string[] Played(AudioSource source) => source.played.Select(c => c.name).ToArray();
 
     [Fact]
     public void ATapPushesTheBallAwaySpendsChargeAndTheScoreFollowsTheBall()
     {
-        Run();
+        Host.Play();
         Assert.Equal("Rat(Clone)", Ball.name);
         Host.Run("tap 860 540");
         Assert.Equal(20, Ball.power, 0);
@@ -48,10 +26,10 @@ public class RunTests
         float drained = Ball.power;
         Host.Run("wait 0.5");
         Assert.Equal(drained - 10, Ball.power, 0);
-        Hold(new Vector2(1234.5f, 0));
+        Host.Hold(new Vector2(1234.5f, 0));
         Host.Run("wait 0.05");
         Assert.Equal("1,234", Host.Find<Text>("Score").text);
-        Hold(Vector2.zero);
+        Host.Hold(Vector2.zero);
         Host.Run("wait 0.05");
         Assert.Equal(1234, Play.score);
     }
@@ -59,7 +37,7 @@ public class RunTests
     [Fact]
     public void ChargeIsRefusedPastTheCapAndTheWarningFlashesWhenItIsSpent()
     {
-        Run();
+        Host.Play();
         Ball.recovering = false;
         Ball.power = 80;
         Assert.True(Ball.CheckPower());
@@ -85,9 +63,9 @@ public class RunTests
     [InlineData(1, 6)]
     public void ACoinAddsToTheLiveMoneyAndDisappears(int doubled, int worth)
     {
-        Run(("double_money", doubled));
+        Host.Play(("double_money", doubled));
         GameObject coin = StageGenerator.instance.stageList[1].GetComponentsInChildren<ConsumeItem>()[0].gameObject;
-        Hold(coin.transform.position);
+        Host.Hold(coin.transform.position);
         Host.Run("wait 0.05");
         Assert.False(coin);
         Assert.Equal(worth.ToString(), Host.Find<Text>("LiveMoney").text);
@@ -97,7 +75,7 @@ public class RunTests
     [Fact]
     public void TheSkillSpinsInPlaceThenSlamsDownAndCoolsDownForTwoSeconds()
     {
-        Run();
+        Host.Play();
         Host.Run("wait 2.1");
         Assert.True(Play.skill_Enable);
         Host.Run("click Skill", "wait 0.25");
@@ -108,7 +86,7 @@ public class RunTests
         Host.Run("wait 0.3");
         Assert.Equal(-20, Ball.rgbd2D.velocity.y, 1);
         Assert.InRange(Play.skill_Image.fillAmount, 0.25f, 0.3f);
-        Hold(Vector2.zero);
+        Host.Hold(Vector2.zero);
         Ball.skillDuring = false;
         Host.Run("click Skill");
         Assert.False(Ball.skillDuring);
@@ -121,7 +99,7 @@ public class RunTests
     [Fact]
     public void SectionsJoinEndToStartFromTheirBandsAndTheOldestGo()
     {
-        Run();
+        Host.Play();
         StageGenerator stages = StageGenerator.instance;
         Assert.Equal(Prefabs.MaxStage, stages.stageList.Count);
         GameObject oldest = stages.stageList[0];
@@ -150,13 +128,13 @@ public class RunTests
     [Fact]
     public void EnteringASectionRecordsTheCheckpointAndSetsTheZoom()
     {
-        Run();
+        Host.Play();
         for (int section = 1; section <= 2; section++)
         {
             EnterZone zone = StageGenerator.instance.stageList[section].GetComponentsInChildren<EnterZone>()[0];
             float zoom = zone.defaultScale ? 1.333333f : zone.cameraScale;
             Play.score = section * Prefabs.StageLength;
-            Hold(new Vector2(Play.score + 0.5f, 0));
+            Host.Hold(new Vector2(Play.score + 0.5f, 0));
             Host.Run("wait 0.05");
             Assert.False(zone);
             Assert.Equal(section, StageGenerator.instance.playerIndex);
@@ -169,7 +147,7 @@ public class RunTests
 
     static void Kill(float x = 5)
     {
-        Hold(new Vector2(x, -8));
+        Host.Hold(new Vector2(x, -8));
         Host.Run("wait 0.05");
     }
 
@@ -178,7 +156,7 @@ public class RunTests
     [InlineData(50, false)]
     public void AThornKillsAndTheResultsShowTheScoresAndSaveTheCoins(int best, bool record)
     {
-        Run(("Money", 100), ("BestScore", best));
+        Host.Play(("Money", 100), ("BestScore", best));
         Play.gotMoney = 12;
         Play.score = 7;
         Kill();
@@ -209,7 +187,7 @@ public class RunTests
     [InlineData(200, 100, 5, true)]
     public void AReviveIsOfferedOnlyByItsRules(int plays, int score, int difficulty, bool offered)
     {
-        Run(("BestScore", 1000));
+        Host.Play(("BestScore", 1000));
         PlayerPrefs.SetInt("PlayCount", plays);
         StageGenerator.instance.difficult = difficulty;
         Play.score = score;
@@ -223,7 +201,7 @@ public class RunTests
     [Fact]
     public void AnOfferedReviveBeatsTheHeartAndIsGivenUpAfterFourSeconds()
     {
-        Run(("BestScore", 1000), ("PlayCount", 9));
+        Host.Play(("BestScore", 1000), ("PlayCount", 9));
         Play.score = 900;
         Kill();
         Host.Run("wait 1.6");
@@ -240,11 +218,11 @@ public class RunTests
     [Fact]
     public void TheRewardedAdRevivesTheBallAtTheCheckpointOnceARun()
     {
-        Run(("BestScore", 1000), ("PlayCount", 9));
+        Host.Play(("BestScore", 1000), ("PlayCount", 9));
         for (int section = 1; section <= 4; section++)
         {
             Play.score = 50;
-            Hold(new Vector2(section * Prefabs.StageLength + 0.5f, 0));
+            Host.Hold(new Vector2(section * Prefabs.StageLength + 0.5f, 0));
             Host.Run("wait 0.05");
         }
         Host.Run("wait 1");
@@ -271,7 +249,7 @@ public class RunTests
     [Fact]
     public void PauseStopsTheRunAndContinueResumesIt()
     {
-        Run();
+        Host.Play();
         Host.Run("click Pause");
         Assert.Equal(0, Time.timeScale);
         Assert.True(Host.Object("PausePanel").activeSelf);
@@ -291,7 +269,7 @@ public class RunTests
     [InlineData(0, 0, 0, false)]
     public void AnActiveRadiusLineIsUsedAtTheStartOfARun(int count, int activeAfter, int countAfter, bool shown)
     {
-        Run(("RadiusLineActive", 1), ("RadiusLineCount", count));
+        Host.Play(("RadiusLineActive", 1), ("RadiusLineCount", count));
         Assert.Equal(shown, Ball.radiusLine.activeSelf);
         Assert.Equal(activeAfter, PlayerPrefs.GetInt("RadiusLineActive"));
         Assert.Equal(countAfter, PlayerPrefs.GetInt("RadiusLineCount"));
@@ -302,7 +280,7 @@ public class RunTests
     [Fact]
     public void AFloatingTextRisesAboveThePointOnTheCanvasForASecond()
     {
-        Run();
+        Host.Play();
         FloatingTextController.Initalize();
         FloatingTextController.CreateFloatingText("+3", Vector2.zero);
         Transform canvas = Host.Object("Canvas").transform;
