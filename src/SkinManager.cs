@@ -262,9 +262,9 @@ public class SkinManager : MonoBehaviour
         {
             realNum += skinNumbers[i];
         }
-        if(PlayerPrefs.GetString(rating + "Skin" + rank).Equals("False"))
+        if(PlayerPrefs.GetString(rating + "Skin" + number).Equals("False"))
         {
-            PlayerPrefs.SetString(rating + "Skin" + rank, "true");
+            PlayerPrefs.SetString(rating + "Skin" + number, "true");
             PlayerPrefs.Save();
         }
     }
