@@ -223,6 +223,7 @@ public static class Scenes
         skins.resultName = Label("ResultName", result.transform);
         skins.resultImage = Picture("ResultImage", result.transform);
         skins.resultNewImage = Picture("ResultNew", result.transform, "new");
+        skins.resultNewImage.enabled = false;
         skins.resultButton = Press("Result", result.transform, skins.DisableNewImage, () => result.SetActive(false)).gameObject;
         Hide(result);
         skins.gatcha_handle = skins.gameObject.AddComponent<AudioSource>();

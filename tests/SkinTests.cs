@@ -50,6 +50,16 @@ public class SkinTests
     public void TheRollPicksTheRankAndOnlyASkinStoredFalseBecomesNew()
     {
         SkinManager s = Skins(0);
+        PlayerPrefs.SetString("LegendSkin1", "True");
+        Roll(1, 3, 1);
+        s.GetSkin("Legend", 3);
+        Assert.False(s.skinDatas[27].newImage.activeSelf || s.resultNewImage.enabled);
+        PlayerPrefs.SetString("LegendSkin1", "False");
+        Roll(1, 3, 1);
+        s.GetSkin("Legend", 3);
+        Assert.Equal("true", PlayerPrefs.GetString("LegendSkin1"));
+        Assert.True(s.skinDatas[27].newImage.activeSelf && s.resultNewImage.enabled);
+
         foreach ((int roll, string rank) in new[] { (49, "Common"), (50, "Epic"), (74, "Epic"), (75, "Unique"), (89, "Unique"), (90, "Legend"), (99, "Legend") })
         {
             Roll(0, 100, roll);
@@ -60,18 +70,6 @@ public class SkinTests
         Roll(1, 14, 1, 1);
         s.GetSkin("Common", 0);
         Assert.Equal("False", PlayerPrefs.GetString("CommonSkin1"));
-
-        PlayerPrefs.SetString("LegendSkin1", "False");
-        s.DisableNewImage();
-        Roll(1, 3, 1);
-        s.GetSkin("Legend", 3);
-        Assert.Equal("true", PlayerPrefs.GetString("LegendSkin1"));
-        Assert.True(s.skinDatas[27].newImage.activeSelf && s.resultNewImage.enabled);
-        s.DisableNewImage();
-        Roll(1, 3, 1);
-        s.GetSkin("Legend", 3);
-        Assert.False(s.resultNewImage.enabled);
-
         s.GetSkin("Epic", 1, 3);
         Assert.Equal("true", PlayerPrefs.GetString("EpicSkin3"));
         Assert.Equal("False", PlayerPrefs.GetString("EpicSkin1"));
