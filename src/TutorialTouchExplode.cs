@@ -69,7 +69,7 @@ public class TutorialTouchExplode : MonoBehaviour
                 }
                 // Taps on UI elements are skipped so that pressing a tutorial button does not set
                 // off an explosion.
-                if (!UnityEngine.EventSystems.EventSystem.current.IsPointerOverGameObject(0)) {
+                else if (!UnityEngine.EventSystems.EventSystem.current.IsPointerOverGameObject(0)) {
                     if (Input.GetTouch(0).phase == TouchPhase.Began) {
                         Vector3 temmmm = (Vector3)Input.GetTouch(0).position;
                         temmmm.z = 10;
