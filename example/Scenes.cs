@@ -161,7 +161,7 @@ public static class Scenes
             Press("OK", page.transform, tutorial.onDoing);
             tutorial.tutorials[i] = i == 0 ? page : Hide(page);
         }
-        foreach (float x in new[] { 170f, 330f })
+        foreach (float x in new[] { 200f, 450f })
         {
             GameObject block = Obj("TriggerBlock", null, x, 0);
             Box(block, 1, 10000, true);
