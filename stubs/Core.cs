@@ -80,7 +80,7 @@ namespace UnityEngine
         /// </summary>
         public static RuntimePlatform platform { get; set; } = RuntimePlatform.LinuxPlayer;
 
-        public static string identifier { get; set; } = "com.example.ballgame";
+        public static string identifier { get; } = "com.example.ballgame";
     }
 
     public static class Debug

@@ -142,10 +142,7 @@ namespace UnityEngine
     public class Collision2D
     {
         public Collider2D collider { get; internal set; }
-        public Collider2D otherCollider { get; internal set; }
-        public GameObject gameObject => collider.gameObject;
         public Transform transform => collider.transform;
-        public Rigidbody2D rigidbody => collider.attachedRigidbody;
     }
 
     public static class Physics2D
@@ -187,8 +184,8 @@ namespace UnityEngine
                     contacts.Remove((a, b));
                     if (!a.isTrigger && !b.isTrigger)
                     {
-                        a.gameObject.SendMessage("OnCollisionExit2D", new Collision2D { collider = b, otherCollider = a });
-                        b.gameObject.SendMessage("OnCollisionExit2D", new Collision2D { collider = a, otherCollider = b });
+                        a.gameObject.SendMessage("OnCollisionExit2D", new Collision2D { collider = b });
+                        b.gameObject.SendMessage("OnCollisionExit2D", new Collision2D { collider = a });
                     }
                 }
             }
@@ -209,8 +206,8 @@ namespace UnityEngine
                         }
                         else
                         {
-                            a.gameObject.SendMessage("OnCollisionEnter2D", new Collision2D { collider = b, otherCollider = a });
-                            b.gameObject.SendMessage("OnCollisionEnter2D", new Collision2D { collider = a, otherCollider = b });
+                            a.gameObject.SendMessage("OnCollisionEnter2D", new Collision2D { collider = b });
+                            b.gameObject.SendMessage("OnCollisionEnter2D", new Collision2D { collider = a });
                         }
                     }
                 }

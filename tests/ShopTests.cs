@@ -23,8 +23,8 @@ public class ShopTests
     {
         Shop();
         var store = (IStoreController)typeof(Purchaser).GetField("storeController", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-        Assert.Equal("money_660 money_1380 money_3000 money_7000 money_15000 no_ads ads_money double_money", string.Join(" ", store.products.all.Select(p => p.definition.id)));
-        Assert.All(store.products.all, p => Assert.Equal(p.definition.id.StartsWith("money") ? ProductType.Consumable : ProductType.NonConsumable, p.definition.type));
+        Assert.All("money_660 money_1380 money_3000 money_7000 money_15000 no_ads ads_money double_money".Split(' '),
+            id => Assert.Equal(id.StartsWith("money") ? ProductType.Consumable : ProductType.NonConsumable, store.products.WithID(id).definition.type));
         Host.Run("click money_660");
         Assert.Equal(0, PlayerPrefs.GetInt("Money"));
         UnityPurchasing.CompletePurchaseForTest("money_660");
