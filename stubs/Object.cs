@@ -88,7 +88,6 @@ namespace UnityEngine
         [SerializeField] bool active = true;
         public string tag = "Untagged";
         [NonSerialized] internal bool live;
-        [NonSerialized] internal bool isPrefab;
         [NonSerialized] internal bool kept;
 
         public Transform transform => (Transform)components[0];
