@@ -7,17 +7,12 @@ using UnityEngine.UI;
 
 static class Build
 {
-    public static GameObject Obj(string name, Transform parent = null, float x = 0, float y = 0)
-    {
-        GameObject go = new GameObject(name);
-        go.transform.SetParent(parent, false);
-        go.transform.localPosition = new Vector3(x, y, 0);
-        return go;
-    }
+    public static GameObject Obj(string name, Transform parent = null, float x = 0, float y = 0) => Place(new GameObject(name), parent, x, y);
 
-    public static GameObject Rect(string name, Transform parent, float x = 0, float y = 0)
+    public static GameObject Rect(string name, Transform parent, float x = 0, float y = 0) => Place(new GameObject(name, typeof(RectTransform)), parent, x, y);
+
+    static GameObject Place(GameObject go, Transform parent, float x, float y)
     {
-        GameObject go = new GameObject(name, typeof(RectTransform));
         go.transform.SetParent(parent, false);
         go.transform.localPosition = new Vector3(x, y, 0);
         return go;
