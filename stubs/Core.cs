@@ -187,7 +187,7 @@ namespace UnityEngine
                 foreach (GameObject go in Engine.objects)
                 {
                     Camera cam = go.GetComponent<Camera>();
-                    if (go.live && !go.destroyed && go.activeInHierarchy && go.CompareTag("MainCamera") && cam != null && cam.enabled)
+                    if (go.inPlay && go.CompareTag("MainCamera") && cam != null && cam.enabled)
                     {
                         return cam;
                     }

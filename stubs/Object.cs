@@ -111,6 +111,11 @@ namespace UnityEngine
 
         public bool activeInHierarchy => active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
+        /// <summary>
+        /// Live in a loaded scene, not destroyed and active: what gets messages and is found.
+        /// </summary>
+        internal bool inPlay => live && !destroyed && activeInHierarchy;
+
         public void SetActive(bool value)
         {
             if (active == value)
@@ -211,7 +216,7 @@ namespace UnityEngine
         {
             foreach (GameObject go in Engine.objects)
             {
-                if (go.live && !go.destroyed && go.name == name && go.activeInHierarchy)
+                if (go.inPlay && go.name == name)
                 {
                     return go;
                 }

@@ -108,7 +108,7 @@ namespace UnityEngine
 
         internal bool Overlaps(Collider2D other) => Overlaps(other.Center, other.Radius, other.HalfSize);
 
-        internal bool Live => !destroyed && enabled && gameObject.live && gameObject.activeInHierarchy;
+        internal bool Live => !destroyed && enabled && gameObject.inPlay;
     }
 
     public class BoxCollider2D : Collider2D
@@ -153,7 +153,7 @@ namespace UnityEngine
 
         static List<Collider2D> LiveColliders()
         {
-            return Engine.objects.Where(go => go.live && !go.destroyed && go.activeInHierarchy)
+            return Engine.objects.Where(go => go.inPlay)
                 .SelectMany(go => go.GetComponents<Collider2D>()).Where(c => c.enabled).ToList();
         }
 
@@ -167,7 +167,7 @@ namespace UnityEngine
             foreach (GameObject go in Engine.objects.ToArray())
             {
                 Rigidbody2D body = go.GetComponent<Rigidbody2D>();
-                if (body != null && body.simulated && go.live && go.activeInHierarchy)
+                if (body != null && body.simulated && go.inPlay)
                 {
                     body.Step(dt);
                 }
@@ -215,7 +215,7 @@ namespace UnityEngine
             foreach (GameObject go in Engine.objects.ToArray())
             {
                 ParticleSystem system = go.GetComponent<ParticleSystem>();
-                if (system != null && go.live && go.activeInHierarchy)
+                if (system != null && go.inPlay)
                 {
                     system.Collide(colliders);
                 }
