@@ -49,7 +49,7 @@ public static class Program
                 Engine.Run(Number(words[1]));
                 return "";
             case "tap" when words.Length == 3:
-                Engine.Touch(new Vector2(Number(words[1]), Number(words[2])));
+                Engine.Touch(new Vector2(Number(words[1]), Number(words[2])), OverUI());
                 Engine.Frame();
                 return "";
             case "click" when words.Length == 2:
@@ -70,12 +70,32 @@ public static class Program
         }
     }
 
+    /// <summary>
+    /// The panels that lie over the play field while they are shown, with the tutorial's pages
+    /// (Page1 to Page14): a tap lands on them.
+    /// </summary>
+    static readonly string[] Panels = { "PausePanel", "RevivePanel", "DiePanel" };
+
+    /// <summary>
+    /// True while the scene-move cover's raycaster takes every press and tap.
+    /// </summary>
+    static bool Covered() => GameController.instance != null && GameController.instance.canvasRaycaster.isActiveAndEnabled;
+
+    /// <summary>
+    /// Whether a tap lands on UI: the cover, or a panel over the play field.
+    /// </summary>
+    static bool OverUI() => Covered() || Engine.LiveObjects.Any(go => go.activeInHierarchy && (Panels.Contains(go.name) || go.name.StartsWith("Page")));
+
     static float Number(string word) => float.Parse(word, CultureInfo.InvariantCulture);
 
     static GameObject Find(string name) => Engine.LiveObjects.FirstOrDefault(go => go.name == name && go.activeInHierarchy);
 
     static string Click(string name)
     {
+        if (Covered())
+        {
+            return "the screen is covered by a scene move: nothing pressed\n";
+        }
         GameObject target = Engine.LiveObjects.FirstOrDefault(go => go.name == name && go.activeInHierarchy
             && (go.GetComponent<Button>()?.IsInteractable() == true || go.GetComponent<Toggle>()?.IsInteractable() == true));
         if (target == null)

@@ -317,7 +317,9 @@ namespace UnityEngine
             }
             done = false;
             resumeFrame = Engine.frameCount + 1;
-            resumeTime = routine.Current is WaitForSeconds wait ? Time.time + wait.seconds : 0f;
+            // Less a margin for the float clock's rounding, so that 0.5 s at 60 frames a second
+            // is 30 frames.
+            resumeTime = routine.Current is WaitForSeconds wait ? Time.time + wait.seconds - 1e-4f : 0f;
         }
     }
 

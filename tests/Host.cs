@@ -44,7 +44,7 @@ static class Host
         {
             PlayerPrefs.SetInt(key, value);
         }
-        Run("click Play", "wait 0.6");
+        Run("click Play", "wait 1");
         Hold(Vector2.zero);
         Run("wait 0.02");
     }

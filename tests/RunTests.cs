@@ -254,7 +254,7 @@ public class RunTests
         Assert.Equal(0, Time.timeScale);
         Assert.True(Host.Object("PausePanel").activeSelf);
         Ball.rgbd2D.velocity = new Vector2(3, 0);
-        Host.Run("wait 0.5");
+        Host.Run("tap 860 540", "wait 0.5");
         Assert.Equal(0, Ball.transform.position.x);
         Host.Run("click Continue", "wait 0.5");
         Assert.Equal(1, Time.timeScale);

@@ -40,10 +40,12 @@ public class SceneMoveTests
         Assert.Equal(scene, Host.Scene);
         if (scene == 4)
         {
-            // The tutorial's first page freezes time, and the cover's waits with it.
+            // The tutorial's first page freezes time, and the cover's waits with it: the cover
+            // stays up and takes every press.
             Host.Run("wait 1.5");
             Assert.True(game.canvasRaycaster.enabled);
-            Host.Run("click OK", "tap 960 440", "wait 1");
+            Assert.Contains("covered", Host.Run("click OK"));
+            return;
         }
         else
         {
@@ -61,7 +63,9 @@ public class SceneMoveTests
     public void ASecondRequestMidMoveIsIgnoredAndGameStartCountsAPlayWithTheInGameMusic()
     {
         Host.Menu();
-        Host.Run("click Play", "click Shop", "wait 1.5");
+        Assert.Contains("covered", Host.Run("click Play", "click Play"));
+        GameController.instance.ShopScene();
+        Host.Run("wait 1.5");
         Assert.Equal(1, Host.Scene);
         Assert.Equal(1, PlayerPrefs.GetInt("PlayCount"));
         Assert.Equal("ingame_bgm", AudioController.instance.BGM_AudioScource.clip.name);

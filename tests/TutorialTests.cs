@@ -48,6 +48,7 @@ public class TutorialTests
         Vector3 start = Player.instance.transform.position;
         Host.Run("tap 860 540", "wait 1");
         Assert.Equal(start, Player.instance.transform.position);
+        Assert.Equal(0, Player.instance.power);
         Assert.Equal(0, tutorial.currentPage);
         Host.Run("click OK", "tap 860 540", "wait 0.4");
         Assert.Equal(1, tutorial.currentPage);
