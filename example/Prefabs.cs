@@ -19,8 +19,23 @@ public static class Prefabs
         ("Hidden", "Ghost/유령 Alien/외계인")
     };
 
+    /// <summary>
+    /// With the generator's check once a second adding MaxStage / 3 sections, sections come at
+    /// 200 m a second, faster than the ball can keep flying on the taps that its charge allows.
+    /// </summary>
     public const int MaxStage = 6;
-    public const int StageLength = 10;
+    public const int StageLength = 100;
+
+    /// <summary>
+    /// Farther than the ball flies in a run: how far the thorn floor reaches back under removed
+    /// sections and how high the entrance zones reach.
+    /// </summary>
+    const float Reach = 10000;
+
+    /// <summary>
+    /// The thorn floor's depth, more than the ball falls in a physics step.
+    /// </summary>
+    const float Depth = 20;
 
     public static GameObject GameController;
     public static GameObject AudioController;
@@ -116,8 +131,8 @@ public static class Prefabs
     }
 
     /// <summary>
-    /// A section StageLength wide: its points, an EnterZone at the entrance (none on the start
-    /// section, where the ball appears), a coin, terrain, a thorn floor below and its hazard.
+    /// A section StageLength wide: its points, an EnterZone over the whole section (none on the
+    /// start section, where the ball appears), a coin, terrain, a thorn floor below and its hazard.
     /// </summary>
     static GameObject Stage(string name, int number)
     {
@@ -128,22 +143,22 @@ public static class Prefabs
         info.spawnPoint = Obj("Spawn", root.transform, 2, 1).transform;
         if (number > 0)
         {
-            GameObject zone = Obj("EnterZone", root.transform, 0.5f, 0);
-            Box(zone, 1, 40, true);
+            GameObject zone = Obj("EnterZone", root.transform, StageLength / 2, Reach / 2 - 8);
+            Box(zone, StageLength, Reach, true);
             EnterZone enter = zone.AddComponent<EnterZone>();
             enter.defaultScale = number % 2 == 0;
             enter.cameraScale = 1.6f;
         }
-        GameObject coin = Obj("Coin", root.transform, StageLength / 2, 1);
+        GameObject coin = Obj("Coin", root.transform, 5, 1);
         coin.tag = "Item";
         coin.AddComponent<CircleCollider2D>().isTrigger = true;
         coin.AddComponent<ConsumeItem>();
-        GameObject terrain = Obj("Terrain", root.transform, StageLength / 2, -3);
+        GameObject terrain = Obj("Terrain", root.transform, 5, -3);
         terrain.tag = "Terrian";
         Box(terrain, 3, 0.5f);
-        GameObject thorns = Obj("Thorns", root.transform, StageLength / 2, -8);
+        GameObject thorns = Obj("Thorns", root.transform, (StageLength - Reach) / 2, -7.5f - Depth / 2);
         thorns.tag = "Thorn";
-        Box(thorns, StageLength, 1);
+        Box(thorns, StageLength + Reach, Depth);
         if (number > 0)
         {
             Hazard(root.transform, number);

@@ -94,6 +94,7 @@ public static class Scenes
         play.tests = tutorial;
         play.stageGenerator = Prefabs.StageGenerator;
         play.followCam = follow;
+        play.saveCameraScale = 1.333333f;
         play.scoreText = Label("Score", canvas);
         play.earnMoneyLiveText = Label("LiveMoney", canvas);
         play.skill_Image = Picture("SkillImage", canvas);

@@ -151,7 +151,7 @@ public class PlayManager : MonoBehaviour
         //MyMoney earnMoney
         earnMoneyText.text = gotMoney.ToString("###,##0");
 
-        // The coins from this run are added to the saved total each time EndGame runs.
+        // The coins from this run are added to the saved total.
         int totalMoney = gotMoney + PlayerPrefs.GetInt("Money");
 
         PlayerPrefs.SetInt("Money", totalMoney);
@@ -277,6 +277,7 @@ public class PlayManager : MonoBehaviour
 
     public void GiveUpRevive()
     {
+        StopCoroutine(revive_coroutine);
         revivePanel.SetActive(false);
         EndGame();
     }

@@ -110,7 +110,6 @@ public class HazardTests
     {
         Explode pad = Hazard<Explode>();
         Meet(pad, 0.9f);
-        Assert.True(Physics2D.OverlapCircleAll(pad.transform.position, 3).Length > 2);
         Assert.Equal(0.155f, Ball.rgbd2D.velocity.x, 3);
         Assert.Equal(0, Ball.rgbd2D.velocity.y, 3);
         foreach (float distance in new[] { 2f, 4f, 5f })

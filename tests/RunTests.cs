@@ -198,21 +198,46 @@ public class RunTests
         Assert.Equal(!offered, Play.DiePanel.activeSelf);
     }
 
-    [Fact]
-    public void AnOfferedReviveBeatsTheHeartAndIsGivenUpAfterFourSeconds()
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void AnOfferedReviveBeatsTheHeartAndIsGivenUpOnceAfterFourSecondsOrByItsButton(bool pressed)
     {
-        Host.Play(("BestScore", 1000), ("PlayCount", 9));
+        Host.Play(("BestScore", 1000), ("PlayCount", 9), ("Money", 900));
         Play.score = 900;
+        Play.gotMoney = 3;
         Kill();
         Host.Run("wait 1.6");
         Assert.Contains("ReviveScore: 900 / 1,000", Host.Run("show"));
         Assert.False(AudioController.instance.BGM_AudioScource.isPlaying);
-        Host.Run("wait 3.9");
-        Assert.Equal(4, Played(AudioController.instance.SFX_AudioScource).Count(c => c == "heart_beat"));
-        Assert.True(Play.revivePanel.activeSelf);
-        Host.Run("wait 0.2");
+        if (pressed)
+        {
+            Host.Run("click GiveUp");
+        }
+        else
+        {
+            Host.Run("wait 3.9");
+            Assert.Equal(4, Played(AudioController.instance.SFX_AudioScource).Count(c => c == "heart_beat"));
+            Assert.True(Play.revivePanel.activeSelf);
+            Host.Run("wait 0.2");
+        }
         Assert.False(Play.revivePanel.activeSelf);
         Assert.True(Play.DiePanel.activeSelf);
+        Host.Run("wait 4.5");
+        Assert.Equal(903, PlayerPrefs.GetInt("Money"));
+    }
+
+    [Fact]
+    public void ARunWithManyTapsEndsOnTheThorns()
+    {
+        Host.Menu();
+        Host.Run("click Play", "wait 1", "tap 900 440", "tap 900 440", "tap 900 440", "tap 900 440");
+        for (int i = 0; i < 120 && !Ball.die; i++)
+        {
+            Host.Run("tap 900 440", "wait 0.5");
+        }
+        Assert.True(Ball.die);
+        Assert.True(StageGenerator.instance.playerIndex > 2);
     }
 
     [Fact]
@@ -221,7 +246,7 @@ public class RunTests
         Host.Play(("BestScore", 1000), ("PlayCount", 9));
         for (int section = 1; section <= 4; section++)
         {
-            Play.score = 50;
+            Play.score = 500;
             Host.Hold(new Vector2(section * Prefabs.StageLength + 0.5f, 0));
             Host.Run("wait 0.05");
         }
@@ -234,8 +259,8 @@ public class RunTests
         Assert.Equal("rewardedVideo", UnityEngine.Advertisements.Advertisement.shown.Last());
         Assert.False(Ball.die);
         Assert.True(Ball.rgbd2D.simulated);
-        Assert.Equal(new Vector3(42, 1, 0), Ball.transform.position);
-        Assert.Equal(50, Play.score);
+        Assert.Equal(new Vector3(4 * Prefabs.StageLength + 2, 1, 0), Ball.transform.position);
+        Assert.Equal(500, Play.score);
         Assert.Equal(zoom, CameraManager.instance.camera_scale);
         Assert.True(AudioController.instance.BGM_AudioScource.isPlaying);
         Host.Run("wait 4");
