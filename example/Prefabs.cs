@@ -54,6 +54,7 @@ public static class Prefabs
             gc.animator = go.AddComponent<Animator>();
             gc.papapanel = Picture("papapanel", go.transform).gameObject;
             gc.canvasRaycaster = gc.papapanel.AddComponent<GraphicRaycaster>();
+            go.AddComponent<UnityAdsHelper>();
             return go;
         });
         AudioController = Engine.Prefab(() =>

@@ -34,6 +34,7 @@ public static class Scenes
     static void MainMenu()
     {
         Transform canvas = Loader();
+        Object.Instantiate(Prefabs.AudioController);
         MainUIController ui = Add<MainUIController>("MainUIController");
         ui.numberText = Label("Number", canvas);
         ui.useText = Label("Use", canvas);
@@ -65,6 +66,9 @@ public static class Scenes
         manager.sfx_activeImage = Art("sfx_on");
         manager.sfx_inActiveImage = Art("sfx_off");
         Press("ClearData", options.transform, () => Controller.ClearData());
+        Toggle korean = Picture("Korean", options.transform).gameObject.AddComponent<Toggle>();
+        korean.isOn = Controller != null && Controller.korean;
+        korean.onValueChanged.AddListener(on => Controller.korean = on);
         Hide(options);
 
         MainGiftTime gift = Add<MainGiftTime>("MainGiftTime");
@@ -114,8 +118,8 @@ public static class Scenes
         play.totalMoneyText = Label("TotalMoney", die.transform);
         play.newImage = Hide(Picture("New", die.transform, "new").gameObject);
         play.scoreImage = Picture("ScoreImage", die.transform, "score").gameObject;
-        Press("Home", die.transform, ads.ShowDefaultAd, () => Controller.MainScene());
-        Press("Retry", die.transform, ads.ShowDefaultAd, () => Controller.GameStart());
+        Press("Home", die.transform, () => Controller.GetComponent<UnityAdsHelper>().ShowDefaultAd(), () => Controller.MainScene());
+        Press("Retry", die.transform, () => Controller.GetComponent<UnityAdsHelper>().ShowDefaultAd(), () => Controller.GameStart());
         Hide(die);
 
         GameObject skill = Press("Skill", canvas, play.Skill_Break).gameObject;

@@ -1,5 +1,6 @@
 // Stand-in for the UnityEngine.Advertisements ad service, which can't be had here: it plays no
-// video, is ready once initialised, and reports every ad shown as watched to the end.
+// video, is ready once initialised, writes each ad shown to standard error and reports it as
+// watched to the end.
 using System;
 using System.Collections.Generic;
 
@@ -38,6 +39,7 @@ namespace UnityEngine.Advertisements
         public static void Show(string placementId, ShowOptions options)
         {
             shown.Add(placementId);
+            Debug.Log("Advertisement shown: " + placementId);
             options?.resultCallback?.Invoke(ShowResult.Finished);
         }
     }

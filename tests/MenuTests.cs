@@ -48,11 +48,12 @@ public class MenuTests
     }
 
     [Fact]
-    public void KoreanShowsTheKoreanTextsAndSizes()
+    public void TheKoreanToggleShowsTheKoreanTextsAndSizes()
     {
         Host.Menu();
-        GameController.instance.korean = true;
-        Host.Run("click Skins", "wait 1.5", "click Back", "wait 1");
+        Host.Run("click Options", "click Korean", "click Skins", "wait 1.5");
+        Assert.Contains("SkinName: 쥐", Host.Run("show"));
+        Host.Run("click Back", "wait 1");
         Assert.Contains("Number: 개수:5", Host.Run("show"));
         Assert.Equal("사용하기", Ui.useText.text);
         Assert.Equal(45, Ui.useText.fontSize);

@@ -60,7 +60,7 @@ public class SceneMoveTests
     }
 
     [Fact]
-    public void ASecondRequestMidMoveIsIgnoredAndGameStartCountsAPlayWithTheInGameMusic()
+    public void ASecondRequestMidMoveIsIgnoredAndGameStartCountsAPlayWithTheInGameMusicUntilHome()
     {
         Host.Menu();
         Assert.Contains("covered", Host.Run("click Play", "click Play"));
@@ -69,6 +69,9 @@ public class SceneMoveTests
         Assert.Equal(1, Host.Scene);
         Assert.Equal(1, PlayerPrefs.GetInt("PlayCount"));
         Assert.Equal("ingame_bgm", AudioController.instance.BGM_AudioScource.clip.name);
+        Assert.True(AudioController.instance.BGM_AudioScource.isPlaying);
+        Host.Run("wait 3", "click Home", "wait 1");
+        Assert.Equal("main_bgm", AudioController.instance.BGM_AudioScource.clip.name);
         Assert.True(AudioController.instance.BGM_AudioScource.isPlaying);
     }
 }

@@ -92,35 +92,33 @@ public class ShopTests
         }
     }
 
-    static UnityAdsHelper Game()
+    [Theory]
+    [InlineData(0)]
+    [InlineData(1)]
+    public void TheInterstitialCountCarriesAcrossRunsSoElevenDeathsShowTheAdButNoneWithNoads(int noads)
     {
         Host.Menu();
-        Host.Run("click Play", "wait 1.5");
+        PlayerPrefs.SetInt("Noads", noads);
         Advertisement.shown.Clear();
-        return Host.Find<UnityAdsHelper>("UnityAdsHelper");
-    }
-
-    [Theory]
-    [InlineData("Home", 0)]
-    [InlineData("Retry", 1)]
-    public void LeavingTheDiePanelPlaysTheInterstitialOnceTheCountIsPastAnyDraw(string button, int scene)
-    {
-        UnityAdsHelper ads = Game();
-        Host.Run("wait 6");
-        Assert.True(Host.Object("DiePanel").activeSelf);
-        for (int i = 0; i < 10; i++)
+        Host.Run("click Play");
+        for (int death = 0; death < 11; death++)
         {
-            ads.AdsCountUp();
+            Host.Run("wait 4", death % 2 == 0 ? "click Retry" : "click Home");
+            if (death % 2 == 1)
+            {
+                Host.Run("wait 1.5", "click Play");
+            }
         }
-        Host.Run("click " + button, "wait 1.5");
-        Assert.Equal(new[] { "video" }, Advertisement.shown);
-        Assert.Equal(scene, Host.Scene);
+        Assert.Equal(12, PlayerPrefs.GetInt("PlayCount"));
+        Assert.Equal(noads == 0, Advertisement.shown.Contains("video"));
     }
 
     [Fact]
-    public void TheAdWaitsForTheCountToPassADrawOf4To9ThenCountsAgainAndNeverPlaysWithNoads()
+    public void TheAdWaitsForTheCountToPassADrawOf4To9ThenCountsAgain()
     {
-        UnityAdsHelper ads = Game();
+        Host.Menu();
+        UnityAdsHelper ads = GameController.instance.GetComponent<UnityAdsHelper>();
+        Advertisement.shown.Clear();
         UnityEngine.Random.InitState(3);
         int draw = UnityEngine.Random.Range(4, 10);
         for (int i = 0; i < draw; i++)
@@ -137,13 +135,6 @@ public class ShopTests
         {
             ads.ShowDefaultAd(); // counts 0 to 4 pass no draw
         }
-        Assert.Single(Advertisement.shown);
-        PlayerPrefs.SetInt("Noads", 1);
-        for (int i = 0; i < 10; i++)
-        {
-            ads.AdsCountUp();
-        }
-        ads.ShowDefaultAd();
         Assert.Single(Advertisement.shown);
     }
 }
