@@ -40,8 +40,6 @@ namespace UnityEngine
 
         public override int GetHashCode() => id;
 
-        public override string ToString() => name;
-
         public static T Instantiate<T>(T original) where T : Object
         {
             return Engine.Instantiate(original, null, null, null);
@@ -242,8 +240,6 @@ namespace UnityEngine
             get => owner.name;
             set => owner.name = value;
         }
-
-        public string tag => owner.tag;
 
         public bool CompareTag(string t) => owner.tag == t;
         public T GetComponent<T>() => owner.GetComponent<T>();

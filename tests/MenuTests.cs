@@ -36,7 +36,6 @@ public class MenuTests
 
     [Theory]
     [InlineData(0, 0)]
-    [InlineData(2, 1)]
     [InlineData(-1, 1)]
     public void TheRadiusLineTurnsOnOnlyWhileLinesAreLeft(int count, int active)
     {

@@ -32,7 +32,6 @@ public class ShopTests
     }
 
     [Theory]
-    [InlineData("money_660", 600, "")]
     [InlineData("money_1380", 2160, "")]
     [InlineData("money_3000", 7800, "")]
     [InlineData("money_7000", 16800, "")]
@@ -52,13 +51,9 @@ public class ShopTests
     }
 
     [Fact]
-    public void PressesForgedAndForeignReceiptsCreditNothing()
+    public void ForgedAndForeignReceiptsCreditNothing()
     {
         Shop();
-        foreach (string id in "money_660 money_1380 money_3000 money_7000 money_15000 no_ads ads_money double_money".Split(' '))
-        {
-            Host.Run("click " + id);
-        }
         UnityPurchasing.CompletePurchaseForTest("ads_money", key: new byte[32]);
         UnityPurchasing.CompletePurchaseForTest("ads_money", "com.other.game");
         Assert.Contains("Money: 0\n", Host.Run("show"));

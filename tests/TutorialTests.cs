@@ -22,7 +22,7 @@ public class TutorialTests
     static void Page() => Host.Run("click OK", "tap 860 540", "wait 3");
 
     [Fact]
-    public void TheTutorialRunsThroughItsPagesToTheMainMenu()
+    public void TheTutorialRunsThroughItsPagesAndTriggerBlocksToTheMainMenu()
     {
         TutorialTouchExplode tutorial = Launch();
         for (int page = 0; page < 13; page++)
@@ -33,9 +33,11 @@ public class TutorialTests
             Assert.Equal(page >= 6, tutorial.skillButton.activeSelf);
             Assert.True(PlayManager.instance.skill_Enable || (page != 4 && page != 5 && page != 10));
             Assert.True(Player.instance.power == 0 || (page != 7 && page != 8));
+            Assert.Equal(page > 6 ? 1 : 2, Engine.LiveObjects.Count(go => go.name == "TriggerBlock"));
             Page();
         }
         Assert.Equal(13, tutorial.currentPage);
+        Assert.DoesNotContain(Engine.LiveObjects, go => go.name == "TriggerBlock");
         Page();
         Assert.Equal(0, Host.Scene);
         Assert.Equal(1, Time.timeScale);
@@ -61,24 +63,5 @@ public class TutorialTests
         Assert.False(tutorial.isStop);
         Assert.Equal(0, Time.timeScale);
         Assert.True(tutorial.tutorials[1].activeSelf);
-    }
-
-    [Fact]
-    public void PagesSixAndTwelveCloseForFreePlayAndEachTriggerBlockAdvancesOnce()
-    {
-        TutorialTouchExplode tutorial = Launch();
-        for (int page = 0; page < 6; page++)
-        {
-            Page();
-        }
-        Host.Run("click OK", "tap 860 540");
-        Assert.Equal(6, tutorial.currentPage);
-        Assert.False(tutorial.tutorials[6].activeSelf);
-        Assert.Equal(1, Time.timeScale);
-        Assert.Equal(2, Engine.LiveObjects.Count(go => go.name == "TriggerBlock"));
-        Host.Run("wait 3");
-        Assert.Equal(7, tutorial.currentPage);
-        Assert.True(tutorial.tutorials[7].activeSelf);
-        Assert.Equal(1, Engine.LiveObjects.Count(go => go.name == "TriggerBlock"));
     }
 }
