@@ -4,6 +4,7 @@
 using System.Linq;
 using Cinemachine;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.UI;
 using UnityEngine.UI.Extensions;
 using static Build;
@@ -118,8 +119,9 @@ public static class Scenes
         play.totalMoneyText = Label("TotalMoney", die.transform);
         play.newImage = Hide(Picture("New", die.transform, "new").gameObject);
         play.scoreImage = Picture("ScoreImage", die.transform, "score").gameObject;
-        Press("Home", die.transform, () => Controller.GetComponent<UnityAdsHelper>().ShowDefaultAd(), () => Controller.MainScene());
-        Press("Retry", die.transform, () => Controller.GetComponent<UnityAdsHelper>().ShowDefaultAd(), () => Controller.GameStart());
+        UnityAction keptAd = () => Controller.GetComponent<UnityAdsHelper>().ShowDefaultAd();
+        Press("Home", die.transform, keptAd, () => Controller.MainScene());
+        Press("Retry", die.transform, keptAd, () => Controller.GameStart());
         Hide(die);
 
         GameObject skill = Press("Skill", canvas, play.Skill_Break).gameObject;
