@@ -184,11 +184,11 @@ public class GameController : MonoBehaviour
             yield return new WaitForSeconds(0.5f);
             SceneManager.LoadScene(i);
             instance.animator.SetTrigger("Start2"); // 애니메이션 시작
-            yield return new WaitForSeconds(0.5f);
+            yield return new WaitForSecondsRealtime(0.5f);
 
             instance.canvasRaycaster.enabled = false;
             // The cover panel stays up 0.3 seconds after input returns to the canvas.
-            yield return new WaitForSeconds(0.3f);
+            yield return new WaitForSecondsRealtime(0.3f);
             // 원위치
             instance.papapanel.SetActive(false);
             instance.transform.position = new Vector2(0,0);

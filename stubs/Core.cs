@@ -13,6 +13,7 @@ namespace UnityEngine
     {
         internal static float frameDelta;
         internal static bool inFixedStep;
+        internal static float unscaledTime;
 
         public static float time { get; internal set; }
         public static float timeScale { get; set; } = 1f;

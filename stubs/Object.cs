@@ -293,6 +293,7 @@ namespace UnityEngine
         internal readonly IEnumerator routine;
         internal int resumeFrame;
         internal float resumeTime;
+        internal bool realtime;
         internal bool done;
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
@@ -315,7 +316,8 @@ namespace UnityEngine
             resumeFrame = Engine.frameCount + 1;
             // Less a margin for the float clock's rounding, so that 0.5 s at 60 frames a second
             // is 30 frames.
-            resumeTime = routine.Current is WaitForSeconds wait ? Time.time + wait.seconds - 1e-4f : 0f;
+            realtime = routine.Current is WaitForSecondsRealtime;
+            resumeTime = routine.Current is WaitForSeconds wait ? (realtime ? Time.unscaledTime : Time.time) + wait.seconds - 1e-4f : 0f;
         }
     }
 
@@ -326,6 +328,16 @@ namespace UnityEngine
         public WaitForSeconds(float seconds)
         {
             this.seconds = seconds;
+        }
+    }
+
+    /// <summary>
+    /// A wait on the unscaled clock, which a stopped timeScale doesn't hold.
+    /// </summary>
+    public class WaitForSecondsRealtime : WaitForSeconds
+    {
+        public WaitForSecondsRealtime(float seconds) : base(seconds)
+        {
         }
     }
 
