@@ -23,13 +23,15 @@ public static class Program
     }
 
     /// <summary>
-    /// A fresh engine with the scenes and resources registered and scene 0 loaded.
+    /// A fresh engine with the scenes and resources registered, scene 0 loaded and its first frame
+    /// run, Start methods included.
     /// </summary>
     public static void Start()
     {
         Engine.Reset();
         Scenes.Register();
         SceneManager.LoadScene(0);
+        Engine.Frame();
         Engine.Frame();
     }
 

@@ -15,9 +15,7 @@ public class SceneMoveTests
         Assert.Equal(0, PlayerPrefs.GetInt("PlayCount", -1));
         Assert.Single(Engine.LiveObjects, go => go.name == "GameController(Clone)");
         Host.Launch(path);
-        Host.Run("wait 1");
-        Assert.Equal(0, Host.Scene);
-        Assert.Contains("Number: Number:5", Host.Run("show"));
+        Assert.Contains("scene 0\nNumber: Number:5", Host.Run("show"));
     }
 
     [Theory]
@@ -38,25 +36,20 @@ public class SceneMoveTests
         Assert.Equal(0, Host.Scene);
         Host.Run("wait 0.1");
         Assert.Equal(scene, Host.Scene);
-        if (scene == 4)
-        {
-            // The tutorial's first page freezes time, and the cover's waits with it: the cover
-            // stays up and takes every press.
-            Host.Run("wait 1.5");
-            Assert.True(game.canvasRaycaster.enabled);
-            Assert.Contains("covered", Host.Run("click OK"));
-            return;
-        }
-        else
-        {
-            Host.Run("wait 0.5");
-            Assert.False(game.canvasRaycaster.enabled);
-            Assert.True(game.papapanel.activeSelf);
-            Host.Run("wait 0.3");
-        }
+        Host.Run("wait 0.5");
+        Assert.False(game.canvasRaycaster.enabled);
+        Assert.True(game.papapanel.activeSelf);
+        Host.Run("wait 0.3");
         Assert.False(game.canvasRaycaster.enabled);
         Assert.False(game.papapanel.activeSelf);
         Assert.Same(game, GameController.instance);
+        if (scene == 4)
+        {
+            // The tutorial's first page stops time; the cover lifts on the unscaled clock.
+            Assert.Equal(0, Time.timeScale);
+            Assert.Equal("", Host.Run("click OK", "tap 860 540", "wait 3"));
+            Assert.Equal(1, Host.Find<TutorialTouchExplode>("TutorialTouchExplode").currentPage);
+        }
     }
 
     [Fact]
