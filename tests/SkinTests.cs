@@ -1,5 +1,6 @@
 using System.Linq;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using Xunit;
 
 public class SkinTests
@@ -119,7 +120,12 @@ public class SkinTests
         Assert.True(s.skinDatas[1].skinImageObject.localScale.x > 1.8f && s.skinDatas[0].skinImageObject.localScale.x < 1.2f);
         Host.Run("click Next", "wait 1");
         Assert.False(s.selectButton.activeSelf);
+        s.scrollData.OnBeginDrag(new PointerEventData());
+        s.scrollData.OnDrag(new PointerEventData());
         content.anchoredPosition = new Vector2(-2500, 0);
+        Host.Run("wait 0.5");
+        Assert.Equal(-2500, content.anchoredPosition.x);
+        s.scrollData.OnEndDrag(new PointerEventData());
         Host.Run("wait 1");
         Assert.InRange(content.anchoredPosition.x, -1921, -1919);
         Assert.True(s.selectButton.activeSelf);

@@ -101,9 +101,9 @@ namespace UnityEngine.UI.Extensions
         {
             if (!_lerp)
             {
-                // Snaps only once speed drops below about 190 units per second, which is
-                // sqrt(36000).
-                if (_scroll_rect.velocity.sqrMagnitude < 36000f) //Only if we are not flinging
+                // Snaps only once no drag is under way and speed drops below about 190 units per
+                // second, which is sqrt(36000).
+                if (_startDrag && _scroll_rect.velocity.sqrMagnitude < 36000f) //Only if we are not flinging
 
                 {
 
@@ -309,7 +309,7 @@ namespace UnityEngine.UI.Extensions
 
         public void OnEndDrag(UnityEngine.EventSystems.PointerEventData eventData)
         {
-
+            _startDrag = true;
         }
 
         //scroll rects on drag is cool and all, but since you're having the buttons move the thing,
@@ -317,7 +317,7 @@ namespace UnityEngine.UI.Extensions
         public void OnDrag(UnityEngine.EventSystems.PointerEventData eventData)
         {
             // Cancels a snap in progress so it does not fight the finger. Update starts a new one
-            // once velocity drops.
+            // once the drag ends and velocity drops.
             _lerp = false;
             if (_startDrag)
             {
