@@ -21,7 +21,11 @@ public class UnityAdsHelper : MonoBehaviour
 
     void Initialize()
     {
+#if UNITY_IOS
+        Advertisement.Initialize(ios_game_id);
+#else
         Advertisement.Initialize(android_game_id);
+#endif
     }
 
     public void ShowDefaultAd()
