@@ -233,7 +233,7 @@ public class SkinManager : MonoBehaviour
 		yield return new WaitForSeconds(0.1f);
 		gatcha_result2.Play();
 
-		rulletTurnButton.SetActive(true);
+		rulletTurnButton.SetActive(!allSkin);
 		backButton.SetActive(true);
 		moneyPanel.SetActive(true);
 
