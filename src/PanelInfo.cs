@@ -68,6 +68,14 @@ public class PanelInfo : MonoBehaviour {
                 }
                 yield return null;
             }
+            foreach (Image image in panelImages)
+            {
+                image.color = new Color(1, 1, 1, 1);
+            }
+            foreach (Text txt in panelTexts)
+            {
+                txt.color = new Color(1, 1, 1, 1);
+            }
         }
         else
         {
