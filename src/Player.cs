@@ -260,6 +260,7 @@ public class Player : MonoBehaviour
         power = 0;
         rgbd2D.velocity = new Vector2(0, 0);
         playerSprite.sprite = defaultSprite;
+        StartCoroutine(SpeedChecking());
     }
 
     /// <summary>
