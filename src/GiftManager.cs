@@ -57,8 +57,8 @@ public class GiftManager : MonoBehaviour
 			else
 			{
 				// DateTime.Now is local time, so a clock change moves the countdown.
-				ulong diff = ((ulong)DateTime.Now.Ticks - lastChestOpen);
-				ulong m = diff / TimeSpan.TicksPerMillisecond;
+				long diff = (DateTime.Now.Ticks - (long)lastChestOpen);
+				long m = diff / TimeSpan.TicksPerMillisecond;
 				float secondsLeft = (float)(msToWait - m) / 1000.0f;
 
 				string r = "";
@@ -101,8 +101,8 @@ public class GiftManager : MonoBehaviour
 
     public bool IsChestReady()
 	{
-		ulong diff = ((ulong)DateTime.Now.Ticks - lastChestOpen);
-		ulong m = diff / TimeSpan.TicksPerMillisecond;
+		long diff = (DateTime.Now.Ticks - (long)lastChestOpen);
+		long m = diff / TimeSpan.TicksPerMillisecond;
 
 		float secondsLeft = (float)(msToWait - m) / 1000.0f;
 
