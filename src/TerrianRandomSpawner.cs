@@ -20,7 +20,7 @@ public class TerrianRandomSpawner : MonoBehaviour
 
     IEnumerator SpawnBigBall()
     {
-        int previous_random = 0;
+        int previous_random = -1;
         while (true)
         {
             // Exclusive upper bound is positions.Length - (Max_spawning - 1), so random + i stays
@@ -28,7 +28,7 @@ public class TerrianRandomSpawner : MonoBehaviour
             int random = Random.Range(0, positions.Length - Mathf.Clamp(Max_spawning-1,0,Max_spawning));
             
             // A repeated pick waits one frame and rerolls. With only one possible start, this
-            // loops forever without spawning.
+            // spawns once, then loops forever without spawning again.
             if(previous_random == random)
             {
                 yield return null;

@@ -196,7 +196,7 @@ public class HazardTests
         Assert.Equal(2, spawner.transform.childCount);
         TerrianRandomSpawner random = Hazard<TerrianRandomSpawner>();
         int[] before = new int[5];
-        int previous = 0;
+        int previous = -1;
         for (int spawn = 0; spawn < 6; spawn++)
         {
             int[] now = random.positions.Select(p => p.childCount).ToArray();
