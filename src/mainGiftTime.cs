@@ -18,9 +18,9 @@ public class MainGiftTime : MonoBehaviour {
     void Update() {
 
         // Elapsed ticks, at 10,000 ticks per millisecond.
-        UInt64 diff = ((UInt64)DateTime.Now.Ticks - lastChestOpen);
+        Int64 diff = (DateTime.Now.Ticks - (Int64)lastChestOpen);
 
-        UInt64 m = diff / TimeSpan.TicksPerMillisecond;
+        Int64 m = diff / TimeSpan.TicksPerMillisecond;
         float secondsLeft = (float)((msToWait - (float)m) / 1000.0f);
 
         string dd = string.Empty;
